@@ -28,6 +28,15 @@ public class LicensTests
       }
 
       [Fact]
+      public void MAA_Gen_chains_the_blocks_of_a_text_over_1024_characters()
+      {
+          char[] letters = "ABCDEFGHIJKLM".ToCharArray();
+          Assert.Equal(0x1C09FBB1L, MAA1.MAA_Gen("0123456789ABCDEF", Lines(letters)));
+          letters[12] = 'Z';
+          Assert.Equal(0x7E2A3BA4L, MAA1.MAA_Gen("0123456789ABCDEF", Lines(letters)));
+      }
+
+      [Fact]
       public void File_OK_wants_every_line_80_characters()
       {
           Assert.True(MAA1.file_OK(Lines('A', 'B')));

@@ -292,8 +292,7 @@ public class MAA1 : Protect
             }   // End of for
 
             ListCurr.Length = lastWord + 1;
-            // Stores the last value one past Length; this overflows the array when a block holds
-            // all 256 words.
+            // Stores the last value one past Length, in the block's spare slot when it is full.
             ListCurr.Words[ListCurr.Length] = value;
             ListKorrekt = AddQue(ListKorrekt, ListCurr);
         } while (moreData);
