@@ -84,6 +84,16 @@ public class LicensTests
       }
 
       [Fact]
+      public void String_rotation_keeps_each_character_a_byte_and_CYC_SR_undoes_it()
+      {
+          Assert.Equal("\u0000\u0083", Protect.CYC_SL("\u0080A"));
+          Assert.Equal("\u00FE\u0003", Protect.CYC_SL("\u00FF\u0001"));
+          Assert.Equal("\u0082\u0084", Protect.CYC_SL("AB"));
+          foreach (string s in new[] { "\u0080A", "AB", "\u00FF\u0001" })
+              Assert.Equal(s, Protect.CYC_SR(Protect.CYC_SL(s)));
+      }
+
+      [Fact]
       public void ORSTR_sets_a_one_where_either_string_has_one()
       {
           Assert.Equal("1101", BitHandling.ORSTR("1001", "0101"));

@@ -149,8 +149,8 @@ public class Protect : BitHandling
     }
 
     /// <summary>
-    /// Unlike CYC_VL, bits above bit 7 are not cleared, so characters outside 0 to 127 carry into
-    /// higher bits; an empty string throws.
+    /// Rotates the characters left by one bit as CYC_VL does the bytes of a vector; an empty string
+    /// throws.
     /// </summary>
     public static string CYC_SL(string str)
     {
@@ -164,6 +164,8 @@ public class Protect : BitHandling
         bool prevCarry = carry;
         carry = (MSB & chars[i]) != 0;
         value = chars[i];
+        if ((value & 0x80) != 0)
+          value -= 0x80;
         value <<= 1;
         if (prevCarry)
           value++;
