@@ -14,7 +14,7 @@ public class BitHandling
       /// </summary>
       public static long PBIN( string s )
       {
-          return (long)Int64.Parse(s, System.Globalization.NumberStyles.HexNumber);
+          return Int64.Parse(s, System.Globalization.NumberStyles.HexNumber);
     }
 
       /// <summary>
@@ -87,7 +87,7 @@ public class BitHandling
 
         if ((u >= 0) && (u <= 3))
         {
-            switch((int)u)   // Syntax need (int)
+            switch(u)
             {
                 case 0:
                     Carry = 0;
@@ -226,7 +226,7 @@ public class BitHandling
            }    // end of for
 
                     
-           return ((long)carry);
+           return carry;
        }
 
        public static long PDBL(long x)

@@ -178,7 +178,7 @@ public class MAA1 : Protect
         {
             for (int i = 0; i < nbLayer; i++)
             {
-                long w = (long)vect_Value(i);
+                long w = vect_Value(i);
 
                 Calc(ref vekt, w);
             }
