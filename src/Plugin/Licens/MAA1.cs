@@ -178,9 +178,7 @@ public class MAA1 : Protect
         {
             for (int i = 0; i < nbLayer; i++)
             {
-                long w = vect_Value(i);
-
-                Calc(ref vekt, w);
+                Calc(ref vekt, vect_Value(i));
             }
 
             // Every block ends with the two fixed round values RoundE and RoundF.
@@ -214,9 +212,9 @@ public class MAA1 : Protect
         vekt.WorkA = BitHandling.PXOR(vekt.WorkA, w);
         vekt.WorkB = BitHandling.PXOR(vekt.WorkB, w);
 
-        long carryL = 0;        long s_tr;
+        long carryL = 0;
         // carryL is reset inside PADD, so the carry from the first sum does not reach the second.
-        s_tr = PADD(UL_bits, vekt.WorkB, ref carryL);
+        long s_tr = PADD(UL_bits, vekt.WorkB, ref carryL);
         long L_tr = PADD(UL_bits, vekt.WorkA, ref carryL);
 
         s_tr = BitHandling.POR(s_tr, b1);
@@ -308,7 +306,7 @@ public class MAA1 : Protect
     /// </summary>
     private static DataBlock AddQue(DataBlock pQueHead, DataBlock item)
     {
-        DataBlock pRetItem, cmpItem;
+        DataBlock cmpItem;
 
         if (item.Next != null)
             item.Next = null;
@@ -325,9 +323,7 @@ public class MAA1 : Protect
         else
             pQueHead = item;
 
-        pRetItem = pQueHead;
-
-        return pRetItem;
+        return pQueHead;
 
     }
 

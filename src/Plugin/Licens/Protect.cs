@@ -57,9 +57,7 @@ public class Protect : BitHandling
       PMUL(x, y, ref U, ref L);
 
       long overflowU = 0;
-      long Sum4h = 0;
-
-      Sum4h = PADD(U, U, ref overflowU);
+      long Sum4h = PADD(U, U, ref overflowU);
 
 
       long Sum4 = PADD(Sum4h, L, ref overflowU);
