@@ -376,7 +376,7 @@ public class MAA1 : Protect
       {
         row_lenght = true;
         foreach (string list_name in ListName)
-          row_lenght = ( row_lenght && (list_name.Length ==80));
+          row_lenght = ( row_lenght && (list_name.Length == PRS_ROWLENGHT));
 
       }
 

@@ -86,8 +86,8 @@ public class Protect : BitHandling
         bool prevCarry = carry;
         carry = (MSB & v[i]) != 0;
         value = v[i];
-        if ((value & 0x80) != 0)
-          value -= 0x80;
+        if ((value & MSB) != 0)
+          value -= MSB;
         value <<= 1;
         if (prevCarry)
           value++;
@@ -162,8 +162,8 @@ public class Protect : BitHandling
         bool prevCarry = carry;
         carry = (MSB & chars[i]) != 0;
         value = chars[i];
-        if ((value & 0x80) != 0)
-          value -= 0x80;
+        if ((value & MSB) != 0)
+          value -= MSB;
         value <<= 1;
         if (prevCarry)
           value++;
