@@ -192,9 +192,9 @@ public class MAA1 : Protect
 
     }
 
-    static long vect_Value(int createLayer)
+    static long vect_Value(int wordNr)
     {
-        return pCurr.Words[createLayer];
+        return pCurr.Words[wordNr];
     }
 
 
@@ -235,7 +235,7 @@ public class MAA1 : Protect
     {
         DataBlock ListKorrekt, ListCurr;
 
-        int linjeNr;
+        int wordNr;
         int lastWord = 0;
         int col, row, rowLenght;
         char ch;
@@ -256,12 +256,12 @@ public class MAA1 : Protect
         {
             ListCurr = new DataBlock();
 
-            for (linjeNr = 0; linjeNr < 256; linjeNr++)
+            for (wordNr = 0; wordNr < 256; wordNr++)
             {
                 // True while characters remain, for example 2 lines give 160 characters.
                 moreData = rowLenght > col + PRS_ROWLENGHT * (row - 1);
                 if (moreData)
-                    lastWord = linjeNr;
+                    lastWord = wordNr;
 
                 for (int n = 0; n < 4; n++)
                 {
